@@ -1,0 +1,10 @@
+namespace GoogleMobileAds.Api
+{
+    /// <summary>
+    /// Gender values for ad requests. Unknown comes first, so it is the default value 0.
+    /// </summary>
+    public enum Gender
+    {
+        Unknown, Male, Female
+    }
+}
