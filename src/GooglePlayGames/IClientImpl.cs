@@ -1,7 +1,7 @@
 namespace GooglePlayGames
 {
+    using Com.Google.Android.Gms.Games.Stats;
     using GooglePlayGames.BasicApi;
-    using GooglePlayGames.Native.PInvoke;
     using System;
 
     /// <summary>

@@ -1,7 +1,6 @@
 namespace GooglePlayGames
 {
     using System;
-    using GooglePlayGames.OurUtils;
 
     /// <summary>
     /// The setters choose which of email, auth code and id token are requested, plus scopes and

@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// Tests share the engine's and the game's static singletons, so they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from its own PlayerPrefs file, loads the example's scene against the game-server
+/// stand-in on loopback, and ends by asserting that no exception was logged.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    static GameServer.Server server;
+    static readonly UnityEngine.Purchasing.IStore unpaidStore = UnityEngine.Purchasing.StandardPurchasingModule.store;
+    protected static string serverUrl;
+    protected readonly string prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+
+    protected GameTest()
+    {
+        StartServer(null);
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile);
+        Debug.logEnabled = false;
+        // The store's handles are static, as in one app process: each test's scene initializes its own.
+        foreach (string name in new[] { "m_StoreController", "m_StoreExtensionProvider" })
+            typeof(InAppPurchase).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        UnityEngine.Purchasing.StandardPurchasingModule.store = unpaidStore;
+    }
+
+    protected static void StartServer(string bannerFile)
+    {
+        if (server != null && bannerFile == null) return;
+        if (server != null) server.Stop();
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        server = GameServer.Server.Start(port, bannerFile);
+        serverUrl = "http://127.0.0.1:" + port;
+        ServerAPI.Domain = serverUrl;
+    }
+
+    protected static string[] Posts()
+    {
+        lock (server.Posts) return server.Posts.ToArray();
+    }
+
+    /// <summary>Loads the scene with these PlayerPrefs already saved, and lets it settle.</summary>
+    protected void Launch(params (string key, int value)[] prefs)
+    {
+        Host.Reset(1);
+        foreach (var p in prefs) PlayerPrefs.SetInt(p.key, p.value);
+        Scene.Load();
+        Host.Run(0.5f);
+    }
+
+    protected static void Do(string command) { Commands.Execute(command, TextWriter.Null); }
+
+    public virtual void Dispose()
+    {
+        File.Delete(prefsFile);
+        Assert.Empty(Host.exceptions);
+    }
+}
