@@ -100,7 +100,7 @@ public static class Commands
         output.WriteLine("popups: " + string.Join(", ", popups));
         foreach (GameObject go in Host.Objects())
             foreach (Text text in go.GetComponents<Text>())
-                if (go.activeInHierarchy && text.text != "") output.WriteLine("  " + go.name + ": " + text.text.Replace("\n", " / "));
+                if (go.activeInHierarchy && text.text != "") output.WriteLine("  " + (go.transform.parent == null ? "" : go.transform.parent.gameObject.name + "/") + go.name + ": " + text.text.Replace("\n", " / "));
         PlayerController player = PlayerController.instance;
         output.WriteLine(string.Format("player {0} stamina {1:F1}/{2}", player.playerWrapper.transform.localPosition, player.current_stamina, player.max_stamina));
         output.WriteLine(string.Format("coins {0}  score {1:F2}  guards {2}  birds {3}  banner ad {4}  exceptions {5}",

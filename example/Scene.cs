@@ -196,6 +196,10 @@ public static class Scene
         Fill(timeZone);
         foreach (Component zone in new Component[] { goldZone, slowZone, staminaZone, timeZone })
             Circle(zone.gameObject, 0.6f, true);
+        goldZone.transform.localPosition = new Vector2(-2.5f, 2.5f);
+        slowZone.transform.localPosition = new Vector2(2.5f, 2.5f);
+        staminaZone.transform.localPosition = new Vector2(-2.5f, -2f);
+        timeZone.transform.localPosition = new Vector2(2.5f, -2f);
         cornManager.topLeftCorn = goldZone.gameObject;
         cornManager.topRightCorn = slowZone.gameObject;
         cornManager.botLeftCorn = staminaZone.gameObject;

@@ -60,6 +60,24 @@ public abstract class GameTest : IDisposable
 
     protected static void Do(string command) { Commands.Execute(command, TextWriter.Null); }
 
+    protected static Vector2 PlayerPosition { get { return PlayerController.instance.playerWrapper.transform.localPosition; } }
+
+    /// <summary>Swipes the player toward a point, a quarter unit a swipe, until it is there.</summary>
+    protected static void WalkTo(Vector2 target, float within = 0.1f)
+    {
+        for (int i = 0; i < 300; i++)
+        {
+            // An item banner stops time: wait for it.
+            while (Time.timeScale == 0) Host.Step();
+            Vector2 d = target - PlayerPosition;
+            if (d.magnitude < within) return;
+            float step = Math.Min(d.magnitude, 0.25f);
+            float pixels = step * 48f / (PlayerController.instance.player.speed * 0.1f) / Time.timeScale;
+            Vector2 delta = d.normalized * pixels;
+            Commands.Swipe(delta.x, delta.y, 1);
+        }
+    }
+
     public virtual void Dispose()
     {
         File.Delete(prefsFile);
