@@ -58,6 +58,28 @@ public abstract class GameTest : IDisposable
         Host.Run(0.5f);
     }
 
+    /// <summary>Launches with the tutorial done and every character owned (no free-use popup), taps Play and waits out the countdown.</summary>
+    protected void StartRun(params (string key, int value)[] prefs)
+    {
+        var all = new System.Collections.Generic.List<(string, int)> { ("isTutorialDone", 1) };
+        for (int i = 1; i < 6; i++) all.Add(("HasPlayer" + i, 1));
+        all.AddRange(prefs);
+        Launch(all.ToArray());
+        Do("tap IntroPopup.OnClickPlayGame");
+        for (int i = 0; i < 100 && !GameManager.instance.isGaming; i++) Do("wait 0.1");
+    }
+
+    /// <summary>Lets time pass with the player kept immortal, so no guard or bird ends the run.</summary>
+    protected static void Survive(float seconds)
+    {
+        for (int i = 0; i < seconds * 10; i++)
+        {
+            PlayerController.instance.isImmortal = true;
+            Do("wait 0.1");
+        }
+        PlayerController.instance.isImmortal = false;
+    }
+
     protected static void Do(string command) { Commands.Execute(command, TextWriter.Null); }
 
     protected static Vector2 PlayerPosition { get { return PlayerController.instance.playerWrapper.transform.localPosition; } }
