@@ -69,7 +69,7 @@ public abstract class GameTest : IDisposable
         for (int i = 0; i < 100 && !GameManager.instance.isGaming; i++) Do("wait 0.1");
     }
 
-    /// <summary>Lets time pass with the player kept immortal, so no guard or bird ends the run.</summary>
+    /// <summary>Lets time pass with the player kept immortal (and left so), so no guard or bird ends the run.</summary>
     protected static void Survive(float seconds)
     {
         for (int i = 0; i < seconds * 10; i++)
@@ -77,7 +77,22 @@ public abstract class GameTest : IDisposable
             PlayerController.instance.isImmortal = true;
             Do("wait 0.1");
         }
-        PlayerController.instance.isImmortal = false;
+        PlayerController.instance.isImmortal = true;
+    }
+
+    /// <summary>Stands still until a guard or bird ends the run and the finish popup is open.</summary>
+    protected static void WaitForFinishPopup()
+    {
+        for (int i = 0; i < 600 && !PopupManager.instance.finishPopup.gameObject.activeSelf; i++) Do("wait 0.1");
+        Do("wait 0.5");
+    }
+
+    protected static GameObject SpawnItem(GameObject prefab, Vector2 position)
+    {
+        GameObject item = UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity);
+        item.transform.SetParent(ItemManager.instance.itemInField.transform);
+        ItemManager.instance.itemsInField.Add(item);
+        return item;
     }
 
     protected static void Do(string command) { Commands.Execute(command, TextWriter.Null); }

@@ -1,0 +1,72 @@
+using System.Linq;
+using GooglePlayGames;
+using UnityEngine;
+using Xunit;
+
+public class FieldTests : GameTest
+{
+    static Vector2 At(GameObject go) { return go.transform.localPosition; }
+
+    [Fact]
+    public void Zones_GoldSlowStaminaAndTimeDoTheirWork()
+    {
+        StartRun();
+        CornManager corns = GameManager.instance.cornManager;
+        foreach (GameObject corn in new[] { corns.topLeftCorn, corns.topRightCorn, corns.botLeftCorn, corns.botRightCorn }) corn.SetActive(true);
+        PlayerController.instance.isImmortal = true;
+
+        int coins = CoinManager.instance.totalCoin;
+        WalkTo(At(corns.topLeftCorn));
+        Survive(2.1f);
+        Assert.Equal(coins + 3, CoinManager.instance.totalCoin);
+
+        WalkTo(At(corns.topRightCorn));
+        Assert.Equal(0.55f, Time.timeScale);
+        WalkTo(Vector2.zero);
+        Assert.Equal(1f, Time.timeScale);
+
+        PlayerController.instance.current_stamina = 1;
+        WalkTo(At(corns.botLeftCorn));
+        Survive(1);
+        Assert.True(PlayerController.instance.current_stamina > 5);
+
+        WalkTo(At(corns.botRightCorn));
+        Survive(1);
+        float score = ScoreManager.instance.nowScore;
+        WalkTo(Vector2.zero);
+        Survive(2);
+        Assert.True(ScoreManager.instance.nowScore > score + 2.8f);
+    }
+
+    [Fact]
+    public void Items_EachShowsItsBannerAndTakesEffect()
+    {
+        StartRun();
+        // No guard or bird: only the items act here.
+        SecurityGuardManager.instance.StopSpawningGuards();
+        BirdManager.instance.StopSpawningBirds();
+        ItemManager items = ItemManager.instance;
+        EffectManager effects = EffectManager.instance;
+        var cases = new (GameObject prefab, Sprite text, System.Func<bool> effect)[]
+        {
+            (items.itemSteroid, effects.steroidText, () => PlayerController.instance.playerOverlay.activeSelf),
+            (items.itemSpring, effects.jumpText, () => PlayerController.instance.isImmortal),
+            (items.itemBeer, effects.dirtText, () => GameObject.FindGameObjectWithTag("Vomit") != null),
+            (items.itemGas, effects.gasText, () => PlayerController.instance.gasObjects[0].gameObject.activeSelf),
+            (items.itemHide, effects.hideText, () => SecurityGuardManager.instance.moveToOutsideByHide),
+            (items.itemBall, effects.shootText, () => Commands.FindAll("ItemBall").Any(b => b.CompareTag("DeadArea"))),
+        };
+        foreach (var c in cases)
+        {
+            Survive(6);
+            WalkTo(Vector2.zero);
+            SpawnItem(c.prefab, PlayerPosition + new Vector2(1.5f, 0));
+            Do("swipe 24 0 3");
+            Assert.True(Time.timeScale == 0, c.prefab.name);
+            Assert.Same(c.text, effects.textImage.sprite);
+            Survive(3);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(c.effect());
+        }
+    }
+}
