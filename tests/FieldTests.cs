@@ -70,3 +70,55 @@ public class FieldTests : GameTest
         }
     }
 }
+
+public class EnemyTests : GameTest
+{
+    [Fact]
+    public void Guards_ChaseTireAndAreKnockedOut_BirdsWarnThenFly()
+    {
+        StartRun();
+        Survive(0.2f);
+        SecurityGuardWrapper first = SecurityGuardManager.instance.usingPool[0];
+        float distance = ((Vector2)first.transform.localPosition - PlayerPosition).magnitude;
+        Survive(1);
+        Assert.True(((Vector2)first.transform.localPosition - PlayerPosition).magnitude < distance - 1);
+
+        // The one bird of the first stage: a warning first, then it flies.
+        for (int i = 0; i < 400 && !Host.Objects().Any(o => o.name == "BirdWarning(Clone)"); i++) Survive(0.1f);
+        Bird bird = BirdManager.instance.usingPool.Single();
+        Assert.Equal(Vector2.zero, bird.rigidbody2D.velocity);
+        Survive(1.1f);
+        Assert.NotEqual(Vector2.zero, bird.rigidbody2D.velocity);
+        Assert.DoesNotContain(Host.Objects(), o => o.name == "BirdWarning(Clone)");
+
+        // A DeadArea (here a puff of the gas trail) knocks a guard out and counts a removal.
+        SecurityGuardWrapper guard = SecurityGuardManager.instance.usingPool.Last();
+        ItemGasObject gas = PlayerController.instance.gasObjects[0];
+        gas.transform.localPosition = guard.transform.localPosition;
+        gas.gameObject.SetActive(true);
+        Survive(0.1f);
+        Assert.True(guard.securityGuard.animator.GetBool("isDown"));
+        Assert.Equal(1, PlayerPrefs.GetInt("accumRemove"));
+        Survive(1.5f);
+        Assert.Contains(guard, SecurityGuardManager.instance.unusedPool);
+
+        // The first guard tires after its lifetime and goes back to the pool.
+        Survive(9);
+        Assert.False(first.securityGuard.following);
+        Assert.Contains(first, SecurityGuardManager.instance.unusedPool);
+    }
+
+    [Fact]
+    public void FieldCoin_AppearsAtOnceAndEveryFifteenSeconds_AndAddsOne()
+    {
+        StartRun(("totalCoin", 5));
+        Coin coin = CoinManager.instance.coinInField.GetComponentsInChildren<Coin>().Single();
+        WalkTo(coin.transform.position);
+        Survive(0.1f);
+        Assert.Equal(6, CoinManager.instance.totalCoin);
+        Assert.Equal("6", CoinManager.instance.coinText.text);
+        Assert.Empty(CoinManager.instance.coinInField.GetComponentsInChildren<Coin>());
+        Survive(15);
+        Assert.Single(CoinManager.instance.coinInField.GetComponentsInChildren<Coin>());
+    }
+}

@@ -69,3 +69,57 @@ public class RunTests : GameTest
         Assert.Contains(SecurityGuardManager.instance.usingPool, g => g.securityGuard.speed == 3f);
     }
 }
+
+public class GameOverTests : GameTest
+{
+    [Fact]
+    public void Hit_SlowsDownThenFinishPopupSavesPostsAndReports()
+    {
+        StartRun(("BestScore", 0));
+        int posts = Posts().Length;
+        PlayerController.instance.isImmortal = false;
+        for (int i = 0; i < 1200 && GameManager.instance.isGaming; i++) Host.Step();
+        Assert.False(GameManager.instance.isGaming);
+        Assert.Equal(0.3f, Time.timeScale);
+        Do("wait 1.8");
+        Assert.True(GameManager.instance.failTextImage.activeSelf);
+        WaitForFinishPopup();
+
+        FinishPopup finish = PopupManager.instance.finishPopup;
+        float score = ScoreManager.instance.nowScore;
+        Assert.Equal(ScoreManager.instance.GetNowScore(), finish.nowScoreText.text);
+        Assert.Equal("Best " + ScoreManager.instance.GetNowScore(), finish.bestScoreText.text);
+        Assert.Equal(score, PlayerPrefs.GetFloat("BestScore"));
+        Assert.Contains(Posts().Skip(posts), p => p.StartsWith("invader/play/finish") && p.Contains("score=" + score) && p.EndsWith("is_retry=0"));
+        Assert.Contains(new System.Collections.Generic.KeyValuePair<string, long>("LEADERBOARD_ID_GENERAL", (int)(score * 100)), PlayGamesPlatform.Instance.reportedScores);
+        Assert.Contains("ACHIEVEMENT_ID_GAME_COUNT_1", PlayGamesPlatform.Instance.reportedAchievements);
+        Assert.Equal(0, InterstitialAd.shownCount - interstitials);
+    }
+
+    int interstitials = InterstitialAd.shownCount;
+
+    [Fact]
+    public void Interstitial_NeverAfterFirstGame_SometimesLater_NeverWithNoAds()
+    {
+        StartRun();
+        WaitForFinishPopup();
+        Assert.Equal(interstitials, InterstitialAd.shownCount);
+        for (int game = 0; game < 6; game++)
+        {
+            Do("tap FinishPopup.OnClickRetry");
+            WaitForFinishPopup();
+        }
+        Assert.InRange(InterstitialAd.shownCount - interstitials, 1, 5);
+
+        StartRun(("isNoAd", 1));
+        for (int game = 0; game < 5; game++)
+        {
+            WaitForFinishPopup();
+            Do("tap FinishPopup.OnClickRetry");
+            Assert.False(BannerView.isShown);
+        }
+        int shown = InterstitialAd.shownCount;
+        WaitForFinishPopup();
+        Assert.Equal(shown, InterstitialAd.shownCount);
+    }
+}
