@@ -16,6 +16,7 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
     static GameServer.Server server;
+    static string serverBanners;
     static readonly UnityEngine.Purchasing.IStore unpaidStore = UnityEngine.Purchasing.StandardPurchasingModule.store;
     protected static string serverUrl;
     protected readonly string prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
@@ -33,8 +34,9 @@ public abstract class GameTest : IDisposable
 
     protected static void StartServer(string bannerFile)
     {
-        if (server != null && bannerFile == null) return;
+        if (server != null && bannerFile == serverBanners) return;
         if (server != null) server.Stop();
+        serverBanners = bannerFile;
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
