@@ -85,6 +85,8 @@ public abstract class GameTest : IDisposable
     /// <summary>Stands still until a guard or bird ends the run and the finish popup is open.</summary>
     protected static void WaitForFinishPopup()
     {
+        // A finish popup still sliding out after Retry is the last run's.
+        for (int i = 0; i < 10 && PopupManager.instance.finishPopup.gameObject.activeSelf; i++) Do("wait 0.1");
         for (int i = 0; i < 600 && !PopupManager.instance.finishPopup.gameObject.activeSelf; i++) Do("wait 0.1");
         Do("wait 0.5");
     }
