@@ -103,6 +103,8 @@ public static class Commands
                 if (go.activeInHierarchy && text.text != "") output.WriteLine("  " + (go.transform.parent == null ? "" : go.transform.parent.gameObject.name + "/") + go.name + ": " + text.text.Replace("\n", " / "));
         PlayerController player = PlayerController.instance;
         output.WriteLine(string.Format("player {0} stamina {1:F1}/{2}", player.playerWrapper.transform.localPosition, player.current_stamina, player.max_stamina));
+        AudioSource music = GlobalBgmManager.instance.audioSource;
+        output.WriteLine("music " + (music.isPlaying ? music.clip.name : "off") + "  last sound " + (GlobalSFXManager.instance.sfxSource.lastOneShot == null ? "none" : GlobalSFXManager.instance.sfxSource.lastOneShot.name));
         output.WriteLine(string.Format("coins {0}  score {1:F2}  guards {2}  birds {3}  banner ad {4}  exceptions {5}",
             CoinManager.instance.totalCoin, ScoreManager.instance.nowScore, SecurityGuardManager.instance.usingPool.Count,
             BirdManager.instance.usingPool.Count, BannerView.isShown ? "shown" : "hidden", Host.exceptions.Count));

@@ -47,7 +47,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool inScene = true;
-        internal bool activated;
         bool active = true;
         string tagValue = "Untagged";
 
