@@ -290,6 +290,7 @@ namespace UnityEngine
         internal bool done;
         internal object waitingFor;
         internal float resumeAt;
+        int frame;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; this.routine = routine; }
 
@@ -297,6 +298,7 @@ namespace UnityEngine
         internal void Advance()
         {
             if (done) return;
+            frame = Time.frameCount;
             try
             {
                 if (!routine.MoveNext()) { done = true; return; }
@@ -318,7 +320,8 @@ namespace UnityEngine
             object w = waitingFor;
             if (w is WaitForFixedUpdate) return phase == "fixed";
             if (w is WaitForEndOfFrame) return phase == "end";
-            if (phase != "update") return false;
+            // What it yields in an Update goes on in a later frame.
+            if (phase != "update" || frame == Time.frameCount) return false;
             if (w is WaitForSeconds) return Time.time >= resumeAt - 1e-5f;
             if (w is Coroutine) return ((Coroutine)w).done;
             if (w is WWW) { ((WWW)w).Wait(); return true; }
