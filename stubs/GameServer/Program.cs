@@ -1,3 +1,4 @@
+// Stand-in for the game's server: its command line (port, optional banner file); see Server.cs.
 namespace GameServer;
 
 public static class Program
