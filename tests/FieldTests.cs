@@ -19,6 +19,9 @@ public class FieldTests : GameTest
         WalkTo(At(corns.topLeftCorn));
         Survive(2.1f);
         Assert.Equal(coins + 3, CoinManager.instance.totalCoin);
+        GlobalSFXManager sfx = GlobalSFXManager.instance;
+        Assert.True(sfx.sfxLoopSource.isPlaying && sfx.sfxLoopSource.clip == sfx.enterGoldZone);
+        Assert.Same(sfx.getCoinbyGoldZone, sfx.sfxSource.lastOneShot);
 
         WalkTo(At(corns.topRightCorn));
         Assert.Equal(0.55f, Time.timeScale);

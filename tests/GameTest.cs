@@ -109,7 +109,7 @@ public abstract class GameTest : IDisposable
         for (int i = 0; i < 300; i++)
         {
             // An item banner stops time: wait for it.
-            while (Time.timeScale == 0) Host.Step();
+            for (int wait = 0; wait < 600 && Time.timeScale == 0; wait++) Host.Step();
             Vector2 d = target - PlayerPosition;
             if (d.magnitude < within) return;
             float step = Math.Min(d.magnitude, 0.25f);

@@ -36,11 +36,11 @@ public class RulesTests : GameTest
     public void Present_ResetsOnANewDay_AndStaysAtTheLastAmount()
     {
         StartRun(("PresentGottenCount", 9));
-        PlayerPrefs.SetString("PresentGottenTime", DateTime.Now.AddHours(-2).ToString());
+        PlayerPrefs.SetString("PresentGottenTime", DateTime.Now.ToString());
         WaitForFinishPopup();
         FinishPopup finish = PopupManager.instance.finishPopup;
         Assert.Equal("150", finish.presentCoin.text);
-        Assert.True(finish.presentButton.enabled);
+        Assert.False(finish.presentButton.enabled);
 
         Do("tap FinishPopup.OnClickRetry");
         PlayerPrefs.SetString("PresentGottenTime", DateTime.Now.AddDays(-1).ToString());
