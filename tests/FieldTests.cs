@@ -111,6 +111,49 @@ public class EnemyTests : GameTest
         Assert.Contains(first, SecurityGuardManager.instance.unusedPool);
     }
 
+    static SecurityGuardWrapper GuardAt(Vector2 position)
+    {
+        SecurityGuardManager.instance.GenerateSecurityGuard(SecurityGuardManager.Type.normal);
+        SecurityGuardWrapper guard = SecurityGuardManager.instance.usingPool.Last();
+        guard.transform.localPosition = position;
+        return guard;
+    }
+
+    [Fact]
+    public void Guards_SlideNearThePlayer_VomitTurnsThem_BallKnocksOut_HideMakesThemFlee()
+    {
+        StartRun();
+        SecurityGuardManager.instance.StopSpawningGuards();
+        Survive(1);
+
+        SecurityGuardWrapper guard = GuardAt(new Vector2(1.6f, 0.3f));
+        Survive(0.3f);
+        Assert.True(guard.securityGuard.sliding);
+        Assert.True(guard.securityGuard.animator.GetBool("isSliding"));
+
+        guard = GuardAt(new Vector2(-4, -5));
+        UnityEngine.Object.Instantiate(ItemManager.instance.itemBeer.GetComponent<ItemBeer>().vomitPrefab, new Vector2(-4, -5), Quaternion.identity);
+        Survive(0.2f);
+        Assert.True(guard.securityGuard.moveToOutside);
+        Assert.True(guard.securityGuard.alert01.activeSelf);
+
+        WalkTo(new Vector2(0, 3));
+        guard = GuardAt(new Vector2(4, 3));
+        SpawnItem(ItemManager.instance.itemBall, new Vector2(1, 3));
+        Do("swipe 24 0 2");
+        Survive(3.5f);
+        Assert.True(guard.securityGuard.animator.GetBool("isDown"));
+
+        guard = GuardAt(new Vector2(0, -5));
+        SpawnItem(ItemManager.instance.itemHide, PlayerPosition + new Vector2(-1, 0));
+        Do("swipe -24 0 2");
+        Survive(3);
+        float distance = ((Vector2)guard.transform.localPosition - PlayerPosition).magnitude;
+        Survive(0.5f);
+        Assert.True(guard.securityGuard.alert02.activeSelf);
+        Assert.True(((Vector2)guard.transform.localPosition - PlayerPosition).magnitude > distance);
+    }
+
     [Fact]
     public void FieldCoin_AppearsAtOnceAndEveryFifteenSeconds_AndAddsOne()
     {
