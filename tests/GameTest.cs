@@ -37,13 +37,19 @@ public abstract class GameTest : IDisposable
         if (server != null && bannerFile == serverBanners) return;
         if (server != null) server.Stop();
         serverBanners = bannerFile;
+        int port = FreePort();
+        server = GameServer.Server.Start(port, bannerFile);
+        serverUrl = "http://127.0.0.1:" + port;
+        ServerAPI.Domain = serverUrl;
+    }
+
+    protected static int FreePort()
+    {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        server = GameServer.Server.Start(port, bannerFile);
-        serverUrl = "http://127.0.0.1:" + port;
-        ServerAPI.Domain = serverUrl;
+        return port;
     }
 
     protected static string[] Posts()

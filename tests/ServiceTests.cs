@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using Xunit;
 
 public class ServiceTests : GameTest
@@ -21,10 +19,7 @@ public class ServiceTests : GameTest
         Assert.Contains("action/log game_id=2&type=1", Posts());
 
         // With no server, the check fails: the error callback runs and nothing is requested.
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        ServerAPI.Domain = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
+        ServerAPI.Domain = "http://127.0.0.1:" + FreePort();
         posted = null;
         ServerAPI.Post("action/log", new Dictionary<string, string> { { "type", "1" } }, s => posted = s, e => failed = e);
         Do("wait 0.1");
