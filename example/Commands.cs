@@ -86,7 +86,7 @@ public static class Commands
         Host.Step(new[] { new Touch { phase = TouchPhase.Ended } });
     }
 
-    /// <summary>The open popups, every active Text that shows something, the player and the counters.</summary>
+    /// <summary>The open popups, every active Text that shows something, the player, what is on the field and the counters.</summary>
     public static void Show(TextWriter output)
     {
         var popups = new List<string>();
@@ -102,7 +102,23 @@ public static class Commands
             foreach (Text text in go.GetComponents<Text>())
                 if (go.activeInHierarchy && text.text != "") output.WriteLine("  " + (go.transform.parent == null ? "" : go.transform.parent.gameObject.name + "/") + go.name + ": " + text.text.Replace("\n", " / "));
         PlayerController player = PlayerController.instance;
-        output.WriteLine(string.Format("player {0} stamina {1:F1}/{2}", player.playerWrapper.transform.localPosition, player.current_stamina, player.max_stamina));
+        output.WriteLine(string.Format("player {0} facing {1:F0} stamina {2:F1}/{3}{4}", player.playerWrapper.transform.localPosition, player.transform.rotation.eulerAngles.z,
+            player.current_stamina, player.max_stamina, player.staminaZoneArrow.activeSelf ? "  stamina-zone arrow" : ""));
+        foreach (SecurityGuardWrapper guard in SecurityGuardManager.instance.usingPool)
+            output.WriteLine(string.Format("  guard {0} {1}", guard.transform.position, !guard.securityGuard.following || guard.justDieCoroutineRunning ? "tired"
+                : guard.securityGuard.alert01.activeSelf || guard.securityGuard.alert02.activeSelf ? "fleeing" : "chasing"));
+        FieldInfo warning = typeof(Bird).GetField("warning", BindingFlags.NonPublic | BindingFlags.Instance);
+        foreach (Bird bird in BirdManager.instance.usingPool)
+            output.WriteLine(string.Format("  bird {0} {1}", bird.transform.position, (warning.GetValue(bird) as GameObject) != null ? "warning" : "flying"));
+        foreach (Items item in ItemManager.instance.itemInField.GetComponentsInChildren<Items>())
+            output.WriteLine(string.Format("  item {0} {1}", item.GetType().Name.Substring(4).ToLower(), item.GetGameObject().transform.position));
+        foreach (Coin coin in CoinManager.instance.coinInField.GetComponentsInChildren<Coin>())
+            output.WriteLine("  coin " + coin.transform.position);
+        CornManager corners = GameManager.instance.cornManager;
+        foreach (GameObject corner in new[] { corners.topLeftCorn, corners.topRightCorn, corners.botLeftCorn, corners.botRightCorn })
+            if (corner.activeSelf) output.WriteLine(string.Format("  zone {0} {1}", corner.GetComponent<MonoBehaviour>().GetType().Name.Replace("Zone", "").ToLower(), corner.transform.position));
+        if (EffectManager.instance.blackPanel.activeSelf) output.WriteLine("  banner " + EffectManager.instance.textImage.sprite.name);
+        if (GameManager.instance.rain.RainIntensity > 0.001f) output.WriteLine(string.Format("  rain {0:F2}", GameManager.instance.rain.RainIntensity));
         AudioSource music = GlobalBgmManager.instance.audioSource;
         output.WriteLine("music " + (music.isPlaying ? music.clip.name : "off") + "  last sound " + (GlobalSFXManager.instance.sfxSource.lastOneShot == null ? "none" : GlobalSFXManager.instance.sfxSource.lastOneShot.name));
         output.WriteLine(string.Format("coins {0}  score {1:F2}  guards {2}  birds {3}  banner ad {4}  exceptions {5}",
