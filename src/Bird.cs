@@ -23,7 +23,7 @@ public class Bird : MonoBehaviour
     {
         if (position == default(Vector2))
         {
-            int randNum = Random.Range(0, 3);
+            int randNum = Random.Range(0, 4);
 
             float x = 0;
             float y = 0;

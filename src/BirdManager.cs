@@ -133,7 +133,7 @@ public class BirdManager : MonoBehaviour
 
         float x = 0;
         float y = 0;
-        if (startPos.y == 10)
+        if (startPos.y == 8.4f)
         {
             x = Random.Range(-4, 4);
             y = -8;
@@ -143,7 +143,7 @@ public class BirdManager : MonoBehaviour
             x = -6;
             y = Random.Range(-5.5f, 5.5f);
         }
-        else if (startPos.y == -10)
+        else if (startPos.y == -8)
         {
             x = Random.Range(-4, 4);
             y = 8.4f;

@@ -475,7 +475,12 @@ public class GameManager : MonoBehaviour
         }
 
         // The next stage begins only after the rain: guards, birds and corners change first, then
-        // isRaining clears and the timer resumes.
+        // isRaining clears and the timer resumes. A run that ended in the rain keeps its stage, and a
+        // start or continue that came meanwhile has already begun its own spawning.
+        if (!isGaming || !isRaining)
+        {
+            yield break;
+        }
         ++stageCount;
 
         SecurityGuardManager.instance.SpawningSecurityGuard((stageType)(stageCount % 3), stageCount);

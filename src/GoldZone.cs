@@ -21,6 +21,7 @@ public class GoldZone : MonoBehaviour
             }
 
             filledImage.fillAmount = 0;
+            elapsedTime = 0;
             isEnter = true;
             PlayerController.instance.DanceEffects(true);
             animator.SetBool("isEnter", true);

@@ -60,6 +60,7 @@ public class GooglePlayGameService : MonoBehaviour
 					Social.ShowAchievementsUI();
 				}
 			});			
+			return;
 		}
 		Social.ShowAchievementsUI();
 	}
@@ -73,6 +74,7 @@ public class GooglePlayGameService : MonoBehaviour
 					Social.ShowLeaderboardUI();
 				}
 			});			
+			return;
 		}
 		PlayGamesPlatform.Instance.ShowLeaderboardUI();
 	}

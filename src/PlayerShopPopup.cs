@@ -104,6 +104,7 @@ public class PlayerShopPopup : MonoBehaviour, PopupInterface {
 				CoinManager.instance.SubtractCoin(selectedPlayer.price);
 				PlayerPrefs.SetInt("HasPlayer" + selectedPlayer.id, 1);
 				buyButtonImg.sprite = useSprite;
+				priceArea.SetActive(false);
 
 				Dictionary<string, string> param = new Dictionary<string, string>();
 				param["game_id"] = "2";

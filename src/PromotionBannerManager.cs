@@ -59,12 +59,12 @@ public class PromotionBannerManager : MonoBehaviour {
 
 	IEnumerator LoadBannerImage(string img_path) {
 		if(Application.internetReachability == NetworkReachability.NotReachable) {
-			yield return null;
+			yield break;
 		}
 		WWW www = new WWW(img_path);
 		yield return www;
 
-		if(string.IsNullOrEmpty(www.text)) {
+		if(!string.IsNullOrEmpty(www.error) || string.IsNullOrEmpty(www.text)) {
 			Debug.Log("Image Load(Download) failed");
 		}
 		else {
@@ -77,5 +77,6 @@ public class PromotionBannerManager : MonoBehaviour {
 				bannerImage.color = c;
 			});
 		}
+		www.Dispose();
 	}
 }

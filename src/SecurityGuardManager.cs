@@ -77,11 +77,12 @@ public class SecurityGuardManager : MonoBehaviour
                     break;
                 case GameManager.stageType.hakikjin:
                     HakikjinStage(GameManager.stageType.hakikjin, stageCount);
-                    yield return new WaitForSeconds(-0.0046f * GameManager.instance.elapsedTime + 6.15f);
+                    // The wave gap shrinks with play time, but stays at least a second, as in the normal stage.
+                    yield return new WaitForSeconds(Mathf.Max(1f, -0.0046f * GameManager.instance.elapsedTime + 6.15f));
                     break;
                 case GameManager.stageType.line:
                     LineStage(GameManager.stageType.line, stageCount);
-                    yield return new WaitForSeconds(-0.0055f * GameManager.instance.elapsedTime + 7.2f);
+                    yield return new WaitForSeconds(Mathf.Max(1f, -0.0055f * GameManager.instance.elapsedTime + 7.2f));
                     break;
                 default:
                     break;
@@ -110,6 +111,11 @@ public class SecurityGuardManager : MonoBehaviour
         int moreAmount = Mathf.RoundToInt(0.0027f * GameManager.instance.elapsedTime + 0.6792f);
         for (int i = 0; i < moreAmount; i++)
         {
+            // A full field waits for guards to come back to the pool.
+            if (unusedPool.Count == 0)
+            {
+                break;
+            }
             SecurityGuardWrapper spawnedSecurityGuardWrapper = unusedPool[0];
             spawnedSecurityGuardWrapper.InitSecurityGuard();
             if (stageCount == 0)
@@ -135,6 +141,10 @@ public class SecurityGuardManager : MonoBehaviour
             type = Type.normal;
         }
 
+        if (unusedPool.Count == 0)
+        {
+            return;
+        }
         SecurityGuardWrapper spawnedSecurityGuardWrapper = unusedPool[0];
         spawnedSecurityGuardWrapper.InitSecurityGuard();
         Vector2 startPos = spawnedSecurityGuardWrapper.SetSecurityGuard(type, stageType);
@@ -151,6 +161,10 @@ public class SecurityGuardManager : MonoBehaviour
         float distanceAmount = 0.3f;
         for (int i = 0; i < moreAmount; i++)
         {
+            if (unusedPool.Count == 0)
+            {
+                break;
+            }
             spawnedSecurityGuardWrapper = unusedPool[0];
             spawnedSecurityGuardWrapper.InitSecurityGuard();
             if (startPos.y == 10) // 오른쪽으로 조금 밀기 or 왼쪽으로 조금 밀기
@@ -294,6 +308,10 @@ public class SecurityGuardManager : MonoBehaviour
             }
         }
 
+        if (unusedPool.Count == 0)
+        {
+            return;
+        }
         SecurityGuardWrapper spawnedSecurityGuardWrapper = unusedPool[0];
         spawnedSecurityGuardWrapper.InitSecurityGuard();
         Vector2 startPos = spawnedSecurityGuardWrapper.SetSecurityGuard(type, stageType);
@@ -307,6 +325,10 @@ public class SecurityGuardManager : MonoBehaviour
         float y = 0;
         for (int i = 0; i < moreAmount; i++)
         {
+            if (unusedPool.Count == 0)
+            {
+                break;
+            }
             spawnedSecurityGuardWrapper = unusedPool[0];
             spawnedSecurityGuardWrapper.InitSecurityGuard();
             // 쭉 일렬로 생성

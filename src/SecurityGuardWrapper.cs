@@ -87,7 +87,7 @@ public class SecurityGuardWrapper : MonoBehaviour
         // 위치 (외부에서 지정한 위치가 아니라면, 랜덤)
         if (position == default(Vector2))
         {
-            int direction = Random.Range(0, 3);
+            int direction = Random.Range(0, 4);
             float x = 0;
             float y = 0;
 

@@ -32,7 +32,7 @@ public class ServerAPI
                  GameObject TempObject = new GameObject("Co-routine (POST Request)");
                  MonoBehaviourEmpty MonoBehaviourObject;
                  MonoBehaviourObject = TempObject.AddComponent<MonoBehaviourEmpty>();
-                 MonoBehaviourObject.StartCoroutine(IRequest(URL, Param, CallBack, TempObject, loading));
+                 MonoBehaviourObject.StartCoroutine(IRequest(URL, Param, CallBack, ErrorCallBack, TempObject, loading));
              }
          },
          (string fail) =>
@@ -55,7 +55,7 @@ public class ServerAPI
                 GameObject TempObject = new GameObject("Co-routine (GET Request)");
                 MonoBehaviourEmpty MonoBehaviourObject;
                 MonoBehaviourObject = TempObject.AddComponent<MonoBehaviourEmpty>();
-                MonoBehaviourObject.StartCoroutine(IRequest(URL, null, CallBack, TempObject, loading));
+                MonoBehaviourObject.StartCoroutine(IRequest(URL, null, CallBack, ErrorCallBack, TempObject, loading));
             }
         },
         (string fail) =>
@@ -76,7 +76,7 @@ public class ServerAPI
     /// The URL is Domain + "/" + DirectoryPath + "/" + File. A non-null Param sends a form POST; a
     /// null Param sends a GET.
     /// </summary>
-    static IEnumerator IRequest(string File, Dictionary<string, string> Param, WWWCallBack CallBack, GameObject TempObject, bool loading = false)
+    static IEnumerator IRequest(string File, Dictionary<string, string> Param, WWWCallBack CallBack, WWWErrorCallBack ErrorCallBack, GameObject TempObject, bool loading = false)
     {
         StringBuilder URLBuilder = new StringBuilder();
         URLBuilder.Append(Domain);
@@ -109,13 +109,21 @@ public class ServerAPI
         if (CallBack != null)
         {
             var getText = www.text;
-            CallBack(getText);
+            if (string.IsNullOrEmpty(www.error))
+            {
+                CallBack(getText);
+            }
+            else if (ErrorCallBack != null)
+            {
+                ErrorCallBack(www.error);
+            }
 
             if (TempObject != null)
             {
                 GameObject.Destroy(TempObject);
             }
         }
+        www.Dispose();
     }
 
     /// <summary>
@@ -171,6 +179,7 @@ public class ServerAPI
         {
             ErrorCallBack(www.error);
         }
+        www.Dispose();
 
         if (TempObject != null)
         {

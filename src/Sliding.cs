@@ -12,6 +12,7 @@ public class Sliding : MonoBehaviour
         {
             securityGuard.sliding = true;
             securityGuard.animator.SetBool("isSliding", true);
+            StopAllCoroutines();
             StartCoroutine(ChangeToNormalState());
         }
     }

@@ -109,6 +109,17 @@ public class EnemyTests : GameTest
         Survive(9);
         Assert.False(first.securityGuard.following);
         Assert.Contains(first, SecurityGuardManager.instance.unusedPool);
+
+        // Guards and birds enter from each side, the left one too.
+        SecurityGuardWrapper spare = SecurityGuardManager.instance.unusedPool[0];
+        Assert.Contains(Enumerable.Range(0, 40), _ => spare.SetSecurityGuard(SecurityGuardManager.Type.normal, GameManager.stageType.normal).x == -6);
+        Bird spareBird = BirdManager.instance.unusedPool[0];
+        Assert.Contains(Enumerable.Range(0, 40), _ => spareBird.SetBird().x == -6);
+
+        // With every pooled guard in play, the waves wait for guards to tire and come back, then go on.
+        while (SecurityGuardManager.instance.unusedPool.Count > 0) SecurityGuardManager.instance.GenerateSecurityGuard(SecurityGuardManager.Type.normal);
+        Survive(12);
+        Assert.NotEmpty(SecurityGuardManager.instance.usingPool);
     }
 
     static SecurityGuardWrapper GuardAt(Vector2 position)

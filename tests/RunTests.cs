@@ -67,6 +67,29 @@ public class RunTests : GameTest
         Survive(1);
         // Stage 1 is the hakikjin pattern: normal guards at 1.5 times their speed.
         Assert.Contains(SecurityGuardManager.instance.usingPool, g => g.securityGuard.speed == 3f);
+
+        // Past twenty minutes of play the hakikjin waves still come at least a second apart.
+        GameManager.instance.elapsedTime = 1401;
+        int guards = SecurityGuardManager.instance.usingPool.Count;
+        for (int i = 0; i < 600 && SecurityGuardManager.instance.usingPool.Count <= guards; i++) Host.Step();
+        guards = SecurityGuardManager.instance.usingPool.Count;
+        Survive(0.5f);
+        Assert.True(SecurityGuardManager.instance.usingPool.Count <= guards);
+    }
+
+    [Fact]
+    public void HitInTheRain_TheRunGoesOnAtItsStage()
+    {
+        StartRun(("PlayerId", 5));
+        Survive(40.5f);
+        Assert.True(GameManager.instance.isRaining);
+        // The hit; character 5 continues by itself.
+        GameManager.instance.GameOver();
+        Survive(12);
+        Assert.True(GameManager.instance.isGaming);
+        CornManager corns = GameManager.instance.cornManager;
+        Assert.Single(new[] { corns.topLeftCorn, corns.topRightCorn, corns.botLeftCorn, corns.botRightCorn }, c => c.activeSelf);
+        Assert.DoesNotContain(SecurityGuardManager.instance.usingPool, g => g.securityGuard.speed == 3f);
     }
 }
 

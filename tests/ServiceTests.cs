@@ -18,9 +18,16 @@ public class ServiceTests : GameTest
         Assert.Null(failed);
         Assert.Contains("action/log game_id=2&type=1", Posts());
 
+        // The check passes but the request itself fails: the error callback gets it.
+        got = null;
+        ServerAPI.Get("no/such/path", s => got = s, e => failed = e);
+        Do("wait 0.1");
+        Assert.Null(got);
+        Assert.Equal("404 Not Found", failed);
+
         // With no server, the check fails: the error callback runs and nothing is requested.
         ServerAPI.Domain = "http://127.0.0.1:" + FreePort();
-        posted = null;
+        posted = failed = null;
         ServerAPI.Post("action/log", new Dictionary<string, string> { { "type", "1" } }, s => posted = s, e => failed = e);
         Do("wait 0.1");
         ServerAPI.Domain = serverUrl;

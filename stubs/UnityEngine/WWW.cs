@@ -15,7 +15,7 @@ namespace UnityEngine
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
     }
 
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
         readonly Task task;
@@ -55,6 +55,9 @@ namespace UnityEngine
         }
 
         internal void Wait() { task.Wait(); }
+
+        // Drops the downloaded data once the caller is done with it.
+        public void Dispose() { bytes = null; }
 
         // Reads the size of a PNG image into the texture.
         public void LoadImageIntoTexture(Texture2D texture)
