@@ -31,7 +31,7 @@ public class BirdManager : MonoBehaviour
         for (int i = 0; i < 90; i++)
         {
             // 소환 풀에 새 생성
-            Bird bird = Instantiate(birdPrefab, new Vector3(-13, 5f, 0), Quaternion.identity) as Bird;
+            Bird bird = Instantiate(birdPrefab, new Vector3(-13, 5f, 0), Quaternion.identity);
             bird.transform.SetParent(this.gameObject.transform);
             unusedPool.Add(bird);
             yield return new WaitForEndOfFrame();

@@ -39,7 +39,7 @@ public class SecurityGuardManager : MonoBehaviour
     {
         for (int i = 0; i < 90; i++)
         {
-            SecurityGuardWrapper sgw = Instantiate(securityGuardWrapperPrefab, new Vector3(-13, 0, 0), Quaternion.identity) as SecurityGuardWrapper;
+            SecurityGuardWrapper sgw = Instantiate(securityGuardWrapperPrefab, new Vector3(-13, 0, 0), Quaternion.identity);
             sgw.transform.SetParent(this.gameObject.transform);
             unusedPool.Add(sgw);
             yield return new WaitForEndOfFrame();
