@@ -229,7 +229,6 @@ public class FinishPopup : MonoBehaviour, PopupInterface {
         presentCoin.text = presentCoins[presentGottenCount].ToString();
 
         int nowMin = nowTime.Subtract(beforeTime).Minutes;
-        int nowSec = nowTime.Subtract(beforeTime).Seconds;
 
         if (presentTimes[presentGottenCount] > nowMin)
         {
@@ -266,7 +265,7 @@ public class FinishPopup : MonoBehaviour, PopupInterface {
             yield return new WaitForFixedUpdate();
 
             nowTime = DateTime.Now;
-            elapsedSec = (int)(nowTime.Subtract(beforeTime).TotalSeconds); ;
+            elapsedSec = (int)(nowTime.Subtract(beforeTime).TotalSeconds);
             remainSec = totalSec - elapsedSec;
         }
 

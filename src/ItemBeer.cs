@@ -17,7 +17,7 @@ public class ItemBeer : MonoBehaviour,Items
                 GlobalSFXManager.instance.PlaySFX(GlobalSFXManager.instance.getBeer);
             }
 
-            GameObject vomit = Instantiate(vomitPrefab, transform.localPosition, Quaternion.identity);
+            Instantiate(vomitPrefab, transform.localPosition, Quaternion.identity);
 
             ItemManager.instance.ImmortalTime(0.3f);
             ItemManager.instance.itemsInField.Remove(gameObject);

@@ -108,10 +108,9 @@ public class ServerAPI
 
         if (CallBack != null)
         {
-            var getText = www.text;
             if (string.IsNullOrEmpty(www.error))
             {
-                CallBack(getText);
+                CallBack(www.text);
             }
             else if (ErrorCallBack != null)
             {
