@@ -50,20 +50,20 @@ public class BirdManager : MonoBehaviour
             timeDics.Clear();
         }
         timeDics = new Dictionary<float, int>();
-        int stageType = (stageCount + 1);
+        int birdCount = stageCount + 1;
         GameManager.stageType stage = (GameManager.stageType)(stageCount % 3);
         // 히키진
         if (stage == GameManager.stageType.hakikjin)
         {
-            stageType *= 2;
+            birdCount *= 2;
         }
 
-        if(stageType >= 90)
+        if(birdCount >= 90)
         {
-            stageType = 90;
+            birdCount = 90;
         }
 
-        for (int i = 0; i < stageType; i++)
+        for (int i = 0; i < birdCount; i++)
         {
             PickRandomTime();
         }
@@ -158,8 +158,7 @@ public class BirdManager : MonoBehaviour
         Vector2 force = (targetPos - startPos).normalized;
 
         // 까마귀 머리 방향 조절
-        Quaternion spot = Quaternion.LookRotation(Vector3.forward, (Vector3)targetPos - bird.transform.position);
-        bird.transform.rotation = spot;
+        bird.transform.rotation = Quaternion.LookRotation(Vector3.forward, (Vector3)targetPos - bird.transform.position);
 
         return force;
     }

@@ -12,10 +12,10 @@ public class PromotionBannerManager : MonoBehaviour {
 	private string linkURL;
 
 	void Awake() {
-		string today = PlayerPrefs.GetString("visit");
+		string visit = PlayerPrefs.GetString("visit");
 		string todayStr = string.Format("{0}/{1}/{2}", System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day);
-		Debug.Log("string.compare(visit, todayStr): " + string.Compare(today, todayStr));
-		if(string.Compare(today, todayStr) != 0) {
+		Debug.Log("string.compare(visit, todayStr): " + string.Compare(visit, todayStr));
+		if(string.Compare(visit, todayStr) != 0) {
 			GetPromotionBannerData();
 
 			PlayerPrefs.SetString("visit", todayStr);
